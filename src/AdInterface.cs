@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface AdInterface
+{
+    void Init();
+    void ShowAd();
+    void PreloadAd();
+
+    bool AdAvailable();
+}
