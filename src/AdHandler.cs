@@ -29,12 +29,13 @@ public class AdHandler : Singleton<AdHandler>, AdInterface
 		GDC = GameDataContainer.Instance;                       // Get game data container
         aun = AdsUnity.Instance;                                // Get singleton instance for AdsUnity
 		aun.AH = this;                                          // Assign AdsUnity handler to this (just in case)
-		activeAdProviders = new AdInterface[0];                 // Init provider storage
+		activeAdProviders = new AdInterface[] { aun };          // Init provider storage
 		// Starting the clock here makes the first interstitial wait the full interval after
 		// startup.
 		lastInterstitialTime = GetCurrentTime();
 		Init();
 		PreloadAd();                                            // Preload ad
+		StartCoroutine(AdPreloader());
 		afterStart = true;
 	}
 

@@ -88,7 +88,7 @@ public class BuyConfirmWindow : MonoBehaviour {
 			string text = GDC.LT.GetText(LanguageThings.StringID.TryAgainLater);
 			string buttonText = GDC.LT.GetText(LanguageThings.StringID.TextOk);
 
-			if(GDC.currentScreen == GameDataContainer.GameScreen.MainMenu){
+			if(GDC.currentScreen == GameDataContainer.Screen.Menu){
 				MessageBoxWindow.SetUp(this.transform.parent, text, string.Empty, buttonText, ()=>{return;}, ()=>{return;}, 1f);
 			}else{
 				MessageBoxWindow.SetUp(this.transform.parent, text, string.Empty, buttonText, ()=>{return;}, ()=>{return;}, 2.4f);

@@ -124,7 +124,7 @@ public class FieldTracker : MonoBehaviour
 	// Update is called once per frame
 	private void Update()
 	{
-		if(GSC.currentState != GameScreenController.GameState.NORMAL) {
+		if(GSC.currentState != GameScreenController.GameState.GameIsRunning) {
 			try {
 				foreach(BonusElementInfo bei in bElInfo) {
 					bei.elementCounterTime += Time.deltaTime;
@@ -675,7 +675,7 @@ public class FieldTracker : MonoBehaviour
 			GSC.MakeMove();
 			GSC.lastMoveTime = Time.time;
 			DisableHints();
-			if(Singleton<GameDataContainer>.Instance.nextGameType == GameDataContainer.GameType.EnchancedBonus) {
+			if(Singleton<GameDataContainer>.Instance.nextGameType == GameDataContainer.GameType.Endless) {
 				comboC.IncreaseCombo(((rowElems[0].numberSprite.transform.position + rowElems[1].numberSprite.transform.position) / 2));
 			}
 		}

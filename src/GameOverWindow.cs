@@ -142,7 +142,7 @@ public class GameOverWindow : MonoBehaviour
 				descLabel.text = GDC.LT.GetText(LanguageThings.StringID.YouWonTheGame);
 				break;
 			case GameScreenController.GameState.OutOfMoves:
-				descLabel.text = GDC.LT.GetText(LanguageThings.StringID.NoMoreMoves);
+				descLabel.text = GDC.LT.GetText(LanguageThings.StringID.OutOfMoves);
 				break;
 		}
 	}
@@ -169,7 +169,7 @@ public class GameOverWindow : MonoBehaviour
 		case GameScreenController.GameState.OutOfMoves:
 			// When moves run out, one booster for the current mode is used up as the window first
 			// updates. If the count is zero, the continue button is hidden.
-			if (GDC.nextGameType == GameDataContainer.GameType.King && GDC.GetBoosterAmount (GameDataContainer.GameBoosters.plusMoves_100) > 0) {
+			if (GDC.nextGameType == GameDataContainer.GameType.Endless && GDC.GetBoosterAmount (GameDataContainer.GameBoosters.plusMoves_100) > 0) {
 				GDC.UseBooster(GameDataContainer.GameBoosters.plusMoves_100);
 			}
 			else if (GDC.nextGameType == GameDataContainer.GameType.Classic && GDC.GetBoosterAmount (GameDataContainer.GameBoosters.plusMoves_50) > 0) {

@@ -207,7 +207,7 @@ public class MenuButton : MonoBehaviour {
 		if(gameScreenMenu){
 			string yesText = GDC.LT.GetText(LanguageThings.StringID.TextYes);
 			string noText = GDC.LT.GetText(LanguageThings.StringID.TextNo);
-			string questionText = GDC.LT.GetText(LanguageThings.StringID.CostLife);
+			string questionText = GDC.LT.GetText(LanguageThings.StringID.ContinueMatch);
 
 			MessageBoxWindow.SetUp(GSC.cameraOverlayWindow.transform, questionText, yesText, noText, YesBack, ()=>{return;}, 2.4f);
 		}

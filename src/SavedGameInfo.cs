@@ -351,7 +351,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 			xs = new System.Xml.Serialization.XmlSerializer(typeof(T));
 			ms=new System.IO.MemoryStream();
 			xs.Serialize(ms, data );
-			byteData = ms.GetBuffer();
+			byteData = ms.ToArray();
 
 			serData = encoding.GetString(byteData);
 		}
