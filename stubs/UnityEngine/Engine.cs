@@ -64,7 +64,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys everything, kept objects too, and forgets time, input, prefabs and saved prefs.
+		/// Destroys everything, kept objects too, and forgets scenes, prefabs, time, input and saved prefs.
 		/// </summary>
 		public static void Reset()
 		{
@@ -75,6 +75,8 @@ namespace UnityEngine
 			coroutines.Clear();
 			pendingDestroys.Clear();
 			loadedPrefabs.Clear();
+			scenes.Clear();
+			prefabBuilders.Clear();
 			pendingScene = -1;
 			frame = 0;
 			now = 0;
@@ -206,7 +208,7 @@ namespace UnityEngine
 			return scenes.FindIndex(s => s.Key == sceneName);
 		}
 
-		internal static string SceneName(int index)
+		public static string SceneName(int index)
 		{
 			return index >= 0 && index < scenes.Count ? scenes[index].Key : string.Empty;
 		}
