@@ -278,7 +278,7 @@ public static class Scenes
 	private static GameObject BuildMessageBoxWindow()
 	{
 		MessageBoxWindow w = new GameObject("MessageBoxWindow").AddComponent<MessageBoxWindow>();
-		w.descText = Label("Text", w.transform);
+		w.descText = Label("Message", w.transform);
 		w.yesButton = Button("Yes", w.transform, w.EventYes).gameObject;
 		w.yesText = Label("YesText", w.yesButton.transform);
 		w.noButton = Button("No", w.transform, w.EventNo).gameObject;
