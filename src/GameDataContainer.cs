@@ -180,7 +180,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 				SGI.LiveAdsTimesClassic = watched;
 			}
 			if(watched > 0) {
-				return;
+				return;	// the life, not each ad for it, is what may be had once each interval
 			}
 		}
 		FreeIncomeAvailable(item, true);

@@ -295,7 +295,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 	}
 
-	public enum SystemLanguage { English, Chinese, Unknown }
+	public enum SystemLanguage { English, Chinese }
 
 	public static class Application
 	{

@@ -42,11 +42,6 @@ namespace UnityEngine
 		{
 			return a + (b - a) * Mathf.Clamp(t, 0, 1);
 		}
-
-		public override string ToString()
-		{
-			return "(" + x + ", " + y + ", " + z + ")";
-		}
 	}
 
 	/// <summary>
