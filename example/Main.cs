@@ -140,10 +140,9 @@ public static class Host
 		return ft == null ? null : ft.theGrid.transform;
 	}
 
-	private static List<Transform> Rows()
+	private static List<Transform> Rows(Transform board)
 	{
 		var rows = new List<Transform>();
-		Transform board = Board();
 		if (board != null)
 			foreach (Transform row in board)
 				if (row.gameObject.activeSelf)
@@ -156,7 +155,7 @@ public static class Host
 	/// </summary>
 	public static bool Tap(int row, int col)
 	{
-		List<Transform> rows = Rows();
+		List<Transform> rows = Rows(Board());
 		if (row < 1 || row > rows.Count || col < 1 || col > 9)
 			return false;
 		Vector3 cell = rows[row - 1].position + new Vector3((col - 1) * Scenes.cellSize, 0, 0);
@@ -237,9 +236,10 @@ public static class Host
 	/// </summary>
 	public static string BoardText()
 	{
-		List<Transform> rows = Rows();
-		if (Board() == null)
+		Transform board = Board();
+		if (board == null)
 			return string.Empty;
+		List<Transform> rows = Rows(board);
 		var text = new StringBuilder("Board:\n    ");
 		for (int c = 1; c <= 9; c++)
 			text.Append(c.ToString().PadLeft(4));

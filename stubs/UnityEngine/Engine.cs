@@ -19,7 +19,7 @@ namespace UnityEngine
 		private static readonly List<Object> pendingDestroys = new List<Object>();
 		private static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		private static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
-		internal static readonly Dictionary<string, GameObject> loadedPrefabs = new Dictionary<string, GameObject>();
+		private static readonly Dictionary<string, GameObject> loadedPrefabs = new Dictionary<string, GameObject>();
 		private static int pendingScene = -1;
 		private static bool holdAwake;
 		internal static bool buildingAsset;

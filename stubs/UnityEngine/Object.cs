@@ -282,12 +282,15 @@ namespace UnityEngine
 			}
 		}
 
-		private Vector3 WorldScale
+		/// <summary>
+		/// The world scale: the parents' scales times the local scale.
+		/// </summary>
+		internal Vector3 lossyScale
 		{
 			get {
 				if (parent == null)
 					return localScale;
-				Vector3 p = parent.WorldScale;
+				Vector3 p = parent.lossyScale;
 				return new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
 			}
 		}
@@ -300,7 +303,7 @@ namespace UnityEngine
 			get {
 				if (parent == null)
 					return localPosition;
-				Vector3 s = parent.WorldScale;
+				Vector3 s = parent.lossyScale;
 				return parent.position + new Vector3(s.x * localPosition.x, s.y * localPosition.y, s.z * localPosition.z);
 			}
 			set {
@@ -308,15 +311,10 @@ namespace UnityEngine
 					localPosition = value;
 					return;
 				}
-				Vector3 s = parent.WorldScale, d = value - parent.position;
+				Vector3 s = parent.lossyScale, d = value - parent.position;
 				localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 			}
 		}
-
-		/// <summary>
-		/// The world scale of the box around this transform.
-		/// </summary>
-		internal Vector3 lossyScale { get { return WorldScale; } }
 
 		public int childCount { get { return children.Count; } }
 
