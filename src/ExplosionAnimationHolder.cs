@@ -52,6 +52,12 @@ public class ExplosionAnimationHolder : MonoBehaviour {
 		while (true) {
 			for (int i = 0; i<usedAnimations.Count; i++) {
 				tk2dSpriteAnimator sa = usedAnimations[i];
+				if (sa == null) {
+					//destroyed with the transform it was attached to
+					usedAnimations.RemoveAt(i);
+					i--;
+					continue;
+				}
 				if (!sa.Playing) {
 					unusedAnimations.Add(sa);
 					usedAnimations.RemoveAt(i);

@@ -552,8 +552,8 @@ public class FieldTracker : MonoBehaviour
 								el[1] = new ElementIDPair { rElem = gridElements[k].elems[l], row = gridElements[k]};
 								found = true;
 							}
-						} catch(Exception) {
-							
+						} catch(Exception e) {
+							Debug.LogError("Failed FieldTracker FindValidMove:" + e.ToString());
 						}
 					}				
 				}
@@ -580,14 +580,14 @@ public class FieldTracker : MonoBehaviour
 			if(frE.available && srE.available && !frE.animating && !srE.animating) {
 				if(frE.rowElemId == srE.rowElemId) {
 					bool foundBetween = false;
-					found = true;
 					for(int ind = 0; ind < gridElements.Count && !foundBetween; ind++)
 					{
 						if(gridElements[ind] == fR) {
 							int nInd = ind + 1;
-							while(ind < gridElements.Count && !foundBetween)
+							while(nInd < gridElements.Count && !foundBetween)
 							{
 								if(gridElements[nInd] == sR) {
+									found = true;
 									foundBetween = true;
 									break;
 								}

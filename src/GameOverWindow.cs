@@ -39,6 +39,10 @@ public class GameOverWindow : MonoBehaviour
 
 		SetDescLabelText();
 
+		// Continuing uses one +moves booster of the current mode; UpdateGUI shows this button only
+		// while one is left.
+		GDC.UseBooster(GDC.nextGameType == GameDataContainer.GameType.Endless ? GameDataContainer.GameBoosters.plusMoves_100 : GameDataContainer.GameBoosters.plusMoves_50);
+
 		if (OnContinueGame != null) {
 			OnContinueGame();
 		}
@@ -167,13 +171,11 @@ public class GameOverWindow : MonoBehaviour
 			leftButtonBgr.transform.parent.gameObject.SetActive(false);
 			break;
 		case GameScreenController.GameState.OutOfMoves:
-			// When moves run out, one booster for the current mode is used up as the window first
-			// updates. If the count is zero, the continue button is hidden.
+			// When moves run out, the continue button stays while the current mode has a +moves
+			// booster left (LeftButton uses it). If the count is zero, the continue button is hidden.
 			if (GDC.nextGameType == GameDataContainer.GameType.Endless && GDC.GetBoosterAmount (GameDataContainer.GameBoosters.plusMoves_100) > 0) {
-				GDC.UseBooster(GameDataContainer.GameBoosters.plusMoves_100);
 			}
 			else if (GDC.nextGameType == GameDataContainer.GameType.Classic && GDC.GetBoosterAmount (GameDataContainer.GameBoosters.plusMoves_50) > 0) {
-				GDC.UseBooster(GameDataContainer.GameBoosters.plusMoves_50);
 			}
 			else {
 				leftButtonBgr.transform.parent.gameObject.SetActive(false);

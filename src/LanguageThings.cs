@@ -84,7 +84,7 @@ public class LanguageThings : Singleton<LanguageThings>
 
         //   7
         Dictionary<GameDataContainer.ChosenLanguage, string> d_tut7 = new Dictionary<GameDataContainer.ChosenLanguage, string>();
-        d_tut7.Add(GameDataContainer.ChosenLanguage.English, "Clears horizontal row. The number lines are getting dangerously close to the bottom, but you feel that this is your game");
+        d_tut7.Add(GameDataContainer.ChosenLanguage.English, "The game ends when no pairs are left to match. Get 500 points in fewer than 50 moves to gain extra points. Remember: use boosters and extras to raise your score and beat others.");
         d_tut7.Add(GameDataContainer.ChosenLanguage.Chinese, "游戏结束时没有对比赛。得到500分,在不到50的动作,获得额外的分数。记住:使用助推器和额外提高你的分数和别人打。");
         storedTexts.Add(StringID.Tutorial_7, d_tut7);
 
@@ -138,7 +138,7 @@ public class LanguageThings : Singleton<LanguageThings>
 
         Dictionary<GameDataContainer.ChosenLanguage, string> d_YourScore = new Dictionary<GameDataContainer.ChosenLanguage, string>();
         d_YourScore.Add(GameDataContainer.ChosenLanguage.English, "YourScore");
-        d_YourScore.Add(GameDataContainer.ChosenLanguage.Chinese, "观察");
+        d_YourScore.Add(GameDataContainer.ChosenLanguage.Chinese, "你的分数");
         storedTexts.Add(StringID.YourScore, d_YourScore);
 
         Dictionary<GameDataContainer.ChosenLanguage, string> d_NoMoreMoves = new Dictionary<GameDataContainer.ChosenLanguage, string>();

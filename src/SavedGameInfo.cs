@@ -322,8 +322,6 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 	private void Awake()
 	{
 		encoding = new System.Text.UTF8Encoding();
-
-		PlayerPrefs.DeleteAll();
 		
 		if (defaultValuesLoaded == 0)
 		{

@@ -255,10 +255,11 @@ public class GameTests : Play
 		SetPrivate(GSC, "movesLeft", 1);
 		Assert.True(PlayValidPair());
 		Assert.Equal("You are out of moves!", Text("Reason"));
-		Assert.Equal(2, GDC.GetBoosterAmount(GameDataContainer.GameBoosters.plusMoves_50));
+		Assert.Equal(3, GDC.GetBoosterAmount(GameDataContainer.GameBoosters.plusMoves_50));
 		Press("Continue");
 		Host.Wait(0.6f);
 		Assert.Equal("50", Text("MovesLeft"));
+		Assert.Equal(2, GDC.GetBoosterAmount(GameDataContainer.GameBoosters.plusMoves_50));
 		Assert.Equal(GameScreenController.GameState.GameIsRunning, GSC.currentState);
 
 		SGI.gameBoosters = new int[10];

@@ -43,6 +43,7 @@ public class MenuTests : Play
 		Assert.Equal("Tutorial", Text("Header"));
 		for (int i = 0; i < 10; i++)
 			Assert.Equal(GDC.LT.GetText(LanguageThings.StringID.Tutorial_0 + i), Text("Text" + i));
+		Assert.NotEqual(Text("Text6"), Text("Text7"));
 		Press("Back");
 		Assert.Null(GameObject.Find("TutorialWindow"));
 		Press("Tutorial");
@@ -128,6 +129,9 @@ public class MenuTests : Play
 		GDC.ChangeLifeCount(-2, GameDataContainer.GameType.Classic);
 		Assert.Equal(1, GDC.GetCurrentLifeCount(GameDataContainer.GameType.Classic));
 		Assert.Equal(3, GDC.GetCurrentLifeCount(GameDataContainer.GameType.Endless));
+		Host.Start();
+		ToMenu();
+		Assert.Equal(1, GDC.GetCurrentLifeCount(GameDataContainer.GameType.Classic));
 		Assert.InRange(GDC.TimeLeftForLife(GameDataContainer.GameType.Classic), 1790, 1800);
 		SGI.lastLifeTimeRegular -= 1800;
 		Assert.Equal(2, GDC.GetCurrentLifeCount(GameDataContainer.GameType.Classic));
@@ -203,6 +207,7 @@ public class MenuTests : Play
 			ToMenu();
 			Assert.Equal("经典样式", Text("GameMode"));
 			Assert.Equal("游戏", Text("PlayText"));
+			Assert.Equal("你的分数", GDC.LT.GetText(LanguageThings.StringID.YourScore));
 		} finally {
 			CultureInfo.CurrentUICulture = before;
 			LanguageThings.currentLanguage = GameDataContainer.ChosenLanguage.English;

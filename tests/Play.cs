@@ -17,6 +17,7 @@ public abstract class Play
 		MasterAudio.MasterVolumeLevel = 1f;
 		PlaylistController.MasterVolume = 1f;
 		MasterAudio.playlistClip = string.Empty;
+		PlayerPrefs.DeleteAll();
 		Host.Start();
 	}
 

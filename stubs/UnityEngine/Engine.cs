@@ -64,7 +64,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys everything, kept objects too, and forgets scenes, prefabs, time, input and saved prefs.
+		/// Destroys everything, kept objects too, and forgets scenes, prefabs, time and input; saved
+		/// prefs stay, as a device keeps them between launches.
 		/// </summary>
 		public static void Reset()
 		{
@@ -83,7 +84,6 @@ namespace UnityEngine
 			quitRequested = false;
 			Application.loadedLevel = -1;
 			Input.Clear();
-			PlayerPrefs.DeleteAll();
 		}
 
 		/// <summary>
