@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AdHandler : Singleton<AdHandler>, AdInterface
 {
-	public const int interstetialAdInterval = 120;
+	public const int interstitialAdInterval = 120;
 
 	private AdsUnity	aun;                		/// Ad system
 	private AdInterface[] activeAdProviders;	/// Handles multiple providers
@@ -52,7 +52,7 @@ public class AdHandler : Singleton<AdHandler>, AdInterface
 
 	public bool AdIntervalIsOk() {
 		// Example: if the last interstitial was at 1000 s, this passes from 1120 s on.
-		return SecondsSinceLastInterstitial >= interstetialAdInterval;
+		return SecondsSinceLastInterstitial >= interstitialAdInterval;
 	}
 
 	IEnumerator AdPreloader() {

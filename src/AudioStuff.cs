@@ -105,9 +105,9 @@ public class AudioStuff : Singleton<AudioStuff>
 	}
 
 	/// <summary>
-	/// Plaies the sound element click enchanced.
+	/// Plaies the sound element click enhanced.
 	/// </summary>
-	public static void PlaySoundElementClickEnchanced() {
+	public static void PlaySoundElementClickEnhanced() {
 		PlayRefreshSound(MasterAudio.SoundType.sfPairEnchanced);
 	}
 	

@@ -16,7 +16,7 @@ public class BuyConfirmWindow : MonoBehaviour {
 	private AdHandler AH;
 	private GameDataContainer GDC;
 
-	private bool addVideoIsAvailable;
+	private bool adVideoIsAvailable;
 
 	void Awake(){
 		GDC = Singleton<GameDataContainer>.Instance;
@@ -76,9 +76,9 @@ public class BuyConfirmWindow : MonoBehaviour {
 	}
 
 	public void ButtonBuy(){
-		Debug.Log("Button BUY: "+addVideoIsAvailable);
+		Debug.Log("Button BUY: "+adVideoIsAvailable);
 
-		if(addVideoIsAvailable){
+		if(adVideoIsAvailable){
 			Singleton<GameDataContainer>.Instance.PlayAdForIncome(chosenItemID);
 
 			if(OnBuyItemClick != null){
@@ -143,17 +143,17 @@ public class BuyConfirmWindow : MonoBehaviour {
 				offerValid = Singleton<GameDataContainer>.Instance.FreeLifeAdsAvailable(GameDataContainer.GameType.Endless, false);
 			}
 
-			addVideoIsAvailable = AH.AdAvailable() && offerValid;
+			adVideoIsAvailable = AH.AdAvailable() && offerValid;
 
 			if(item >= 0 && item <= 8){
 				middleText.text = GDC.LT.GetText(LanguageThings.StringID.ToWatchText_1);
-				Debug.Log("Ad is available 0-8: "+addVideoIsAvailable);
+				Debug.Log("Ad is available 0-8: "+adVideoIsAvailable);
 			}else if(item == 9){
 				SetMiddleTextLife(false);
-				Debug.Log("Ad is available 9: "+addVideoIsAvailable);
+				Debug.Log("Ad is available 9: "+adVideoIsAvailable);
 			}else if(item == 10){
 				SetMiddleTextLife(true);
-				Debug.Log("Ad is available 10: "+addVideoIsAvailable);
+				Debug.Log("Ad is available 10: "+adVideoIsAvailable);
 			}else{
 				Debug.LogError("Wrong pending income in setup: "+item);
 			}

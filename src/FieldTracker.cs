@@ -107,7 +107,7 @@ public class FieldTracker : MonoBehaviour
 	
 	public class BonusElementInfo {
 		public int elemSymbol;
-		public int elmentCount = 0;
+		public int elementCount = 0;
 		public float elementCounterTime = -1000.0f;
 	}
 
@@ -173,9 +173,9 @@ public class FieldTracker : MonoBehaviour
 	private void CheckElementCounter() {
 		for(int i = 0; i < bElInfo.Length; i++) {
 			BonusElementInfo bei = bElInfo[i];
-			if(bei.elmentCount >= elementCounterLimit) {
+			if(bei.elementCount >= elementCounterLimit) {
 				runningElements.Add(i);
-				bei.elmentCount -= elementCounterLimit;
+				bei.elementCount -= elementCounterLimit;
 				bei.elementCounterTime = Time.time;
 				SetUpElementNotice(i);
 			}
@@ -199,8 +199,8 @@ public class FieldTracker : MonoBehaviour
 	
 	private void UpdateElementCounter(int elem) {
 		try {
-			bElInfo[elem].elmentCount++;
-			Debug.Log("Updating element count: " + elem + " ["+ bElInfo[elem].elmentCount +"]");
+			bElInfo[elem].elementCount++;
+			Debug.Log("Updating element count: " + elem + " ["+ bElInfo[elem].elementCount +"]");
 		}
 		catch(Exception e) {
 			Debug.LogError("FAIL [UpdateElementCounter]: " + bElInfo.Length + " " + elem + " | " + e.ToString());
@@ -270,7 +270,7 @@ public class FieldTracker : MonoBehaviour
 				break;
 			case ElementAction.DisableInstant:
 				if(rElem.available) {
-					StartCoroutine(TurnOfNumberAfterRotate(rElem, true));
+					StartCoroutine(TurnOffNumberAfterRotate(rElem, true));
 				}
 				break;
 			case ElementAction.DisableAnimated:
@@ -279,7 +279,7 @@ public class FieldTracker : MonoBehaviour
 						UpdateElementCounter(rElem.value);
 					}
 					
-					StartCoroutine(TurnOfNumberAfterRotate(rElem, false, scoreAmount, animType, param_3));
+					StartCoroutine(TurnOffNumberAfterRotate(rElem, false, scoreAmount, animType, param_3));
 				}
 				break;
 			case ElementAction.ToggleOff:
@@ -321,7 +321,7 @@ public class FieldTracker : MonoBehaviour
 		rE.numberSprite.SetSprite("inactive_" + rE.value);
 	}
 
-	System.Collections.IEnumerator TurnOfNumberAfterRotate(RowElement rElem, bool doInstant, int scoreAmount = 0, AnimationToPlay animType = 0, float param_3 = 0)
+	System.Collections.IEnumerator TurnOffNumberAfterRotate(RowElement rElem, bool doInstant, int scoreAmount = 0, AnimationToPlay animType = 0, float param_3 = 0)
 	{
 		int currentComboLevel = comboC.comboCount + 1;
 		if(GameDataContainer.Instance.nextGameType == GameDataContainer.GameType.Classic) {
@@ -656,7 +656,7 @@ public class FieldTracker : MonoBehaviour
 				if(rowElems[0].fgrAnimation != null || rowElems[1].fgrAnimation != null) {
 					moveScore *= 2;
 				}
-				AudioStuff.PlaySoundElementClickEnchanced();
+				AudioStuff.PlaySoundElementClickEnhanced();
 			}
 
 			ManipulateElement(rowObjs[0], rowElems[0], ElementAction.ToggleOff);
@@ -853,7 +853,7 @@ public class FieldTracker : MonoBehaviour
 		}
 	}
 	
-	public void GemerateInitialNumbers() {
+	public void GenerateInitialNumbers() {
 		foreach(int i in initialDigits) {
 			AddNewNumber(i);
 		}

@@ -92,7 +92,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 
 	public int GetCurrentLifeCount(GameType type) {
 		RestoreLives(type);
-		return type == GameType.Classic ? SGI.livesCountReguler : SGI.livesCountEndless;
+		return type == GameType.Classic ? SGI.livesCountRegular : SGI.livesCountEndless;
 	}
 
 	/// <summary>
@@ -115,7 +115,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 	/// the clock stays at now.
 	/// </summary>
 	private void RestoreLives(GameType type) {
-		int lives = type == GameType.Classic ? SGI.livesCountReguler : SGI.livesCountEndless;
+		int lives = type == GameType.Classic ? SGI.livesCountRegular : SGI.livesCountEndless;
 		double now = Utility.GetUnixTimestamp();
 		double last = GetLastLifeTime(type);
 		int restored = (int)Math.Floor((now - last) / lifeRestoreTime);
@@ -132,7 +132,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 
 	private void SetLives(GameType type, int lives, double lastLifeTime) {
 		if(type == GameType.Classic) {
-			SGI.livesCountReguler = lives;
+			SGI.livesCountRegular = lives;
 			SGI.lastLifeTimeRegular = lastLifeTime;
 		}
 		else {
@@ -174,10 +174,10 @@ public class GameDataContainer : Singleton<GameDataContainer>
 				ChangeLifeCount(1, forEndless ? GameType.Endless : GameType.Classic);
 			}
 			if(forEndless) {
-				SGI.LiveAdsTimesEndless = watched;
+				SGI.LifeAdsTimesEndless = watched;
 			}
 			else {
-				SGI.LiveAdsTimesClassic = watched;
+				SGI.LifeAdsTimesClassic = watched;
 			}
 			if(watched > 0) {
 				return;	// the life, not each ad for it, is what may be had once each interval
@@ -187,7 +187,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 	}
 
 	public int AdsWatchedForLife(bool forEndless) {
-		return forEndless ? SGI.LiveAdsTimesEndless : SGI.LiveAdsTimesClassic;
+		return forEndless ? SGI.LifeAdsTimesEndless : SGI.LifeAdsTimesClassic;
 	}
 
 	public bool FreeBoosterAdsAvailable(GameBoosters booster, bool use) {

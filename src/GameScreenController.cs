@@ -38,7 +38,7 @@ public class GameScreenController : MonoBehaviour {
 	{
 		fieldTracker = GetComponent<FieldTracker>();	
 		fieldTracker.GSC = this;
-		fieldTracker.GemerateInitialNumbers();
+		fieldTracker.GenerateInitialNumbers();
 		
 		GDC = Singleton<GameDataContainer>.Instance;
 		GDC.pastSplash = true;

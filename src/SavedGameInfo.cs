@@ -18,7 +18,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 
 
 	private const string idBoosters						= "gameInfo_boosters";
-	private const string idpowers						= "gameInfo_powers";
+	private const string idPowers						= "gameInfo_powers";
 	private const string idFreeUsageTimes			    = "gameInfo_FreePowerIncomeTime";
 	private const string idLivesClassic					= "gameInfo_livesAdsClassic";
 	private const string idLivesEndless					= "gameInfo_livesAdsEndless";
@@ -101,7 +101,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 		}
 	}
 
-	public Int32 LiveAdsTimesClassic{
+	public Int32 LifeAdsTimesClassic{
 		get{
 			return PlayerPrefs.GetInt(idLivesClassic, 0);
 		}
@@ -111,7 +111,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 
 	}
 
-	public Int32 LiveAdsTimesEndless{
+	public Int32 LifeAdsTimesEndless{
 		get{
 			return PlayerPrefs.GetInt(idLivesEndless, 0);
 		}
@@ -125,7 +125,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 	public int[] gamePowers{
 		get
 		{
-			serData = PlayerPrefs.GetString(idpowers, string.Empty);
+			serData = PlayerPrefs.GetString(idPowers, string.Empty);
 			if (serData != string.Empty)
 			{
 				_powers = DeserializeData<int[]>(serData);
@@ -145,7 +145,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 		set
 		{
 			serData = SerializeData(value);
-			PlayerPrefs.SetString(idpowers, serData);
+			PlayerPrefs.SetString(idPowers, serData);
 		}
 	}
 	
@@ -252,7 +252,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 
 
 
-	public int livesCountReguler{
+	public int livesCountRegular{
 		get{
 			return PlayerPrefs.GetInt(idLivesCountRegular	, 3);
 		}
@@ -337,7 +337,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 	private void SetDefaultValues()
 	{
 		StateIsSaved = 0;
-		livesCountReguler = 3;
+		livesCountRegular = 3;
 		livesCountEndless = 3;
 	}
 	

@@ -5,10 +5,10 @@ public class restartSplashScene : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		StartCoroutine( Restrart() );
+		StartCoroutine( Restart() );
 	}
 
-	private IEnumerator Restrart()
+	private IEnumerator Restart()
 	{
 		yield return new WaitForSeconds (3.5f);
 		Application.LoadLevel ("UpdatedMenu");

@@ -77,7 +77,7 @@ public class MenuTests : Play
 	public void Job04_PlayWithNoLifeLeftStartsNothing()
 	{
 		ToMenu();
-		SGI.livesCountReguler = 0;
+		SGI.livesCountRegular = 0;
 		SGI.lastLifeTimeRegular = Utility.GetUnixTimestamp();
 		Press("Play");
 		Press("Start");
@@ -148,7 +148,7 @@ public class MenuTests : Play
 	{
 		ToMenu();
 		int[] boosters = SGI.gameBoosters;
-		foreach (int secondsAgo in new[] { 60, AdHandler.interstetialAdInterval }) {
+		foreach (int secondsAgo in new[] { 60, AdHandler.interstitialAdInterval }) {
 			SetPrivate(AdHandler.Instance, "lastInterstitialTime", (int)Utility.GetUnixTimestamp() - secondsAgo);
 			Press("Play");
 			Press("Start");
