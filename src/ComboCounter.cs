@@ -10,7 +10,7 @@ public class ComboCounter : MonoBehaviour {
 
 	public UISprite texture;
 
-	private Transform tt;
+	private Transform cachedTransform;
 
 	public bool BoosterEnabled = false;
 	
@@ -29,7 +29,7 @@ public class ComboCounter : MonoBehaviour {
 		
 		StartCoroutine(CheckCombo());
 		
-		tt = transform;
+		cachedTransform = transform;
 		UpdateTexture();
 	}
 	

@@ -259,7 +259,7 @@ public class FieldTracker : MonoBehaviour
 		DisableHints();
 	}
 
-	private void ManipulateElement(GridRow row, RowElement rElem, ElementAction action, int scoreAmount = 0, AnimationToPlay animType = 0, float param_3 = 0)
+	private void ManipulateElement(GridRow row, RowElement rElem, ElementAction action, int scoreAmount = 0, AnimationToPlay animType = 0, float delay = 0)
 	{
 		switch(action) {
 			case ElementAction.EnableInstant:
@@ -279,7 +279,7 @@ public class FieldTracker : MonoBehaviour
 						UpdateElementCounter(rElem.value);
 					}
 					
-					StartCoroutine(TurnOffNumberAfterRotate(rElem, false, scoreAmount, animType, param_3));
+					StartCoroutine(TurnOffNumberAfterRotate(rElem, false, scoreAmount, animType, delay));
 				}
 				break;
 			case ElementAction.ToggleOff:
@@ -321,7 +321,7 @@ public class FieldTracker : MonoBehaviour
 		rE.numberSprite.SetSprite("inactive_" + rE.value);
 	}
 
-	System.Collections.IEnumerator TurnOffNumberAfterRotate(RowElement rElem, bool doInstant, int scoreAmount = 0, AnimationToPlay animType = 0, float param_3 = 0)
+	System.Collections.IEnumerator TurnOffNumberAfterRotate(RowElement rElem, bool doInstant, int scoreAmount = 0, AnimationToPlay animType = 0, float delay = 0)
 	{
 		int currentComboLevel = comboC.comboCount + 1;
 		if(GameDataContainer.Instance.nextGameType == GameDataContainer.GameType.Classic) {
@@ -344,7 +344,7 @@ public class FieldTracker : MonoBehaviour
 					yield return new WaitForSeconds(0.5f);
 					break;
 				case AnimationToPlay.ExplosionSingle:
-					yield return new WaitForSeconds(param_3);
+					yield return new WaitForSeconds(delay);
 					rElem.numberAnimation.Play("expl_num_" + rElem.value);
 					yield return new WaitForSeconds(1.0f);
 					if(rElem.fgrAnimation != null) {
@@ -352,7 +352,7 @@ public class FieldTracker : MonoBehaviour
 					}
 					break;
 				case AnimationToPlay.ExplosionNxX:
-					yield return new WaitForSeconds(param_3);
+					yield return new WaitForSeconds(delay);
 					rElem.numberAnimation.Play("expl_num_" + rElem.value);
 					yield return new WaitForSeconds(1.0f);
 					if(rElem.fgrAnimation != null) {
@@ -360,7 +360,7 @@ public class FieldTracker : MonoBehaviour
 					}
 					break;
 				case AnimationToPlay.ExplosionLine:
-					yield return new WaitForSeconds(param_3);
+					yield return new WaitForSeconds(delay);
 					rElem.numberAnimation.Play("expl_num_" + rElem.value);
 					yield return new WaitForSeconds(1.0f);
 					if(rElem.fgrAnimation != null) {
