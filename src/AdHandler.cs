@@ -41,8 +41,7 @@ public class AdHandler : Singleton<AdHandler>, AdInterface
 
 	private int GetCurrentTime() {
 		// Whole seconds since the Unix epoch in UTC; the cast drops any fraction of a second.
-		var unixTimestampInSeconds = (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
-		return unixTimestampInSeconds;
+		return (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
 	}
 
 	public int SecondsSinceLastInterstitial

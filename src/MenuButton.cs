@@ -190,8 +190,7 @@ public class MenuButton : MonoBehaviour {
 			}
 		}
 
-		GameDataContainer dataContainer = Singleton<GameDataContainer>.Instance;
-		if(dataContainer.GetCurrentLifeCount(dataContainer.nextGameType)>0){
+		if(GDC.GetCurrentLifeCount(GDC.nextGameType)>0){
 			Application.LoadLevel("Game");
 		}else{	// Go to main menu
 			Application.LoadLevel("UpdatedMenu");

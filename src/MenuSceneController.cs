@@ -368,12 +368,12 @@ public class MenuSceneController : MonoBehaviour {
 			if(chosenGame == GameDataContainer.GameType.Classic)
 			{
 				lfC = GDC.GetCurrentLifeCount(GameDataContainer.GameType.Classic);
-				maxL = 3;
+				maxL = GameDataContainer.maxLives;
 			}
 			else
 			{
 				lfC = GDC.GetCurrentLifeCount(GameDataContainer.GameType.Endless);
-				maxL = 3;
+				maxL = GameDataContainer.maxLives;
 			}
 			
 			labelLifeCount.text = "" + lfC;

@@ -254,7 +254,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 
 	public int livesCountRegular{
 		get{
-			return PlayerPrefs.GetInt(idLivesCountRegular	, 3);
+			return PlayerPrefs.GetInt(idLivesCountRegular	, GameDataContainer.maxLives);
 		}
 		set{
 			PlayerPrefs.SetInt(idLivesCountRegular , value);
@@ -287,7 +287,7 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 
 	public int livesCountEndless{
 		get{
-			return PlayerPrefs.GetInt(idLivesCountEndless	, 3);
+			return PlayerPrefs.GetInt(idLivesCountEndless	, GameDataContainer.maxLives);
 		}
 		set{
 			PlayerPrefs.SetInt(idLivesCountEndless , value);
@@ -337,8 +337,8 @@ public class SavedGameInfo : Singleton<SavedGameInfo> {
 	private void SetDefaultValues()
 	{
 		StateIsSaved = 0;
-		livesCountRegular = 3;
-		livesCountEndless = 3;
+		livesCountRegular = GameDataContainer.maxLives;
+		livesCountEndless = GameDataContainer.maxLives;
 	}
 	
 	
