@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of the game screen.
+/// The game screen, played through the host.
 /// </summary>
 public class GameTests : Play
 {
@@ -16,7 +16,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job07_PairsScoreAndUseAMoveAWrongPairIsUnselectedAndEmptyRowsGo()
+	public void PairsScoreAndUseAMoveAWrongPairIsUnselectedAndEmptyRowsGo()
 	{
 		StartGame(false);
 		Assert.Equal(startBoard, BoardRows());
@@ -47,7 +47,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job08_AddNumbersCopiesTheRestAfterAMoveWhileTheyFitInTwelveRows()
+	public void AddNumbersCopiesTheRestAfterAMoveWhileTheyFitInTwelveRows()
 	{
 		StartGame(false);
 		Assert.Equal("plusDisabled", SpriteName("AddNumbers"));
@@ -70,7 +70,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job09_TopBarShowsScoreMovesTimeAndPowerCounts()
+	public void TopBarShowsScoreMovesTimeAndPowerCounts()
 	{
 		SGI.gamePowers = new[] { 0, 2, 3, 0, 0, 0, 0, 0, 0, 0 };
 		StartGame(true);
@@ -88,7 +88,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job10_BombsClearACellARowAndASquareAndNoneLeftOpensTheBuyWindow()
+	public void BombsClearACellARowAndASquareAndNoneLeftOpensTheBuyWindow()
 	{
 		StartGame(true);
 		Press("LineBomb");
@@ -113,7 +113,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job11_QuickMatchesMultiplyTheScoreUpToFiveAndTheComboDecaysAfterFiveSeconds()
+	public void QuickMatchesMultiplyTheScoreUpToFiveAndTheComboDecaysAfterFiveSeconds()
 	{
 		StartGame(true);
 		Tap(1, 1);
@@ -136,7 +136,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job12_ClearingTenOfADigitWithFasterBonusMarksItAndMarkedPairsScoreDouble()
+	public void ClearingTenOfADigitWithFasterBonusMarksItAndMarkedPairsScoreDouble()
 	{
 		StartGame(false, "Booster3");
 		bool doubled = false;
@@ -160,7 +160,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job13_BoostersGiveMovesAutohintAndALongerCombo()
+	public void BoostersGiveMovesAutohintAndALongerCombo()
 	{
 		StartGame(false, "Booster1", "Booster2");
 		Assert.Equal("100", Text("MovesLeft"));
@@ -186,7 +186,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job14_EachTwentyMovesGiveFiveMovesFor700To800PointsAndTenAbove()
+	public void EachTwentyMovesGiveFiveMovesFor700To800PointsAndTenAbove()
 	{
 		StartGame(false);
 		foreach (var (interval, movesLeft) in new[] { (750, 54), (801, 63), (690, 62) }) {
@@ -199,7 +199,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job15_BottomMenuPausesTogglesSoundRestartsForALifeAndGoesBackForFree()
+	public void BottomMenuPausesTogglesSoundRestartsForALifeAndGoesBackForFree()
 	{
 		StartGame(false);
 		Press("Menu");
@@ -230,7 +230,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job16_GameWonShowsScoreAndReasonAndEndReportsAndGoesToTheMenu()
+	public void GameWonShowsScoreAndReasonAndEndReportsAndGoesToTheMenu()
 	{
 		StartGame(true);
 		for (int i = 0; i < 3; i++) {
@@ -249,7 +249,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job16_OutOfMovesContinuesWithAPlusMovesBoosterAndNoMovesPossibleEnds()
+	public void OutOfMovesContinuesWithAPlusMovesBoosterAndNoMovesPossibleEnds()
 	{
 		StartGame(false);
 		SetPrivate(GSC, "movesLeft", 1);
@@ -284,7 +284,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void Job20_SoundsAndMusicFollowThePlay()
+	public void SoundsAndMusicFollowThePlay()
 	{
 		StartGame(true);
 		Assert.Equal("flow_game", MasterAudio.playlistClip);

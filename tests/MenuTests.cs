@@ -3,12 +3,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of the splash, the menu and its windows.
+/// The splash, the menu and its windows, played through the host.
 /// </summary>
 public class MenuTests : Play
 {
 	[Fact]
-	public void Job01_SplashGoesToTheMenuAfterThreeAndAHalfSeconds()
+	public void SplashGoesToTheMenuAfterThreeAndAHalfSeconds()
 	{
 		Host.Wait(3.3f);
 		Assert.Equal("Splash", Scene);
@@ -18,7 +18,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job02_ModeSwitchesBySwipeOrButtonAndTheMenuShowsTheModeLastPlayed()
+	public void ModeSwitchesBySwipeOrButtonAndTheMenuShowsTheModeLastPlayed()
 	{
 		ToMenu();
 		Host.Swipe("left");
@@ -36,7 +36,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job03_TutorialShowsHeaderAndTenTextsAndBackClosesIt()
+	public void TutorialShowsHeaderAndTenTextsAndBackClosesIt()
 	{
 		ToMenu();
 		Press("Tutorial");
@@ -51,7 +51,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job04_BoostersWindowTogglesOnlyWhatIsLeftAndPlaySpendsALife()
+	public void BoostersWindowTogglesOnlyWhatIsLeftAndPlaySpendsALife()
 	{
 		ToMenu();
 		SGI.gameBoosters = new[] { 2, 0, 3, 3, 3, 3, 0, 0, 0, 0 };
@@ -74,7 +74,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job04_PlayWithNoLifeLeftStartsNothing()
+	public void PlayWithNoLifeLeftStartsNothing()
 	{
 		ToMenu();
 		SGI.livesCountRegular = 0;
@@ -85,7 +85,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job05_WatchingAnAdGrantsTheBoosterAndBackReturnsToTheBoosters()
+	public void WatchingAnAdGrantsTheBoosterAndBackReturnsToTheBoosters()
 	{
 		ToMenu();
 		Press("Play");
@@ -101,7 +101,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job05_WatchSaysTryAgainLaterWithNoAdOrWhenHadWithinTheInterval()
+	public void WatchSaysTryAgainLaterWithNoAdOrWhenHadWithinTheInterval()
 	{
 		ToMenu();
 		Press("Play");
@@ -122,7 +122,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job06_ThreeLivesAModeAndOneComesBackEach1800Seconds()
+	public void ThreeLivesAModeAndOneComesBackEach1800Seconds()
 	{
 		ToMenu();
 		Assert.Equal(3, GDC.GetCurrentLifeCount(GameDataContainer.GameType.Classic));
@@ -144,7 +144,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job17_InterstitialOnComingBackToTheMenuAtMostEvery120Seconds()
+	public void InterstitialOnComingBackToTheMenuAtMostEvery120Seconds()
 	{
 		ToMenu();
 		int[] boosters = SGI.gameBoosters;
@@ -160,7 +160,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job18_RateWindowLaterClearsTheCountAndRateOrNeverStopsAsking()
+	public void RateWindowLaterClearsTheCountAndRateOrNeverStopsAsking()
 	{
 		ToMenu();
 		for (int i = 0; i < 4; i++)
@@ -182,7 +182,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job19_FacebookWindowAsksAgainUnlessTheCheckboxIsTicked()
+	public void FacebookWindowAsksAgainUnlessTheCheckboxIsTicked()
 	{
 		ToMenu();
 		Press("Facebook");
@@ -198,7 +198,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job21_TextsFollowTheSystemLanguage()
+	public void TextsFollowTheSystemLanguage()
 	{
 		CultureInfo before = CultureInfo.CurrentUICulture;
 		try {
@@ -215,7 +215,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job22_EscapeQuitsFromTheMenu()
+	public void EscapeQuitsFromTheMenu()
 	{
 		ToMenu();
 		Assert.False(Engine.quitRequested);

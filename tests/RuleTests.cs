@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules and error paths the jobs rest on, and the 2D Toolkit parts.
+/// The rules and error paths the game rests on, and the 2D Toolkit parts.
 /// </summary>
 public class RuleTests : Play
 {
@@ -78,7 +78,7 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void Job23_Tk2dTweenAlphaFadesTheDemoSpinsAndStopsAndReloadReloadsTheScene()
+	public void Tk2dTweenAlphaFadesTheDemoSpinsAndStopsAndReloadReloadsTheScene()
 	{
 		ToMenu();
 		GameObject sprite = new GameObject("Faded");
