@@ -41,7 +41,7 @@ public class AdHandler : Singleton<AdHandler>, AdInterface
 
 	private int GetCurrentTime() {
 		// Whole seconds since the Unix epoch in UTC; the cast drops any fraction of a second.
-		return (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
+		return (int)Utility.GetUnixTimestamp();
 	}
 
 	public int SecondsSinceLastInterstitial
