@@ -91,8 +91,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 	// Lives
 
 	public int GetCurrentLifeCount(GameType type) {
-		RestoreLives(type);
-		return type == GameType.Classic ? SGI.livesCountRegular : SGI.livesCountEndless;
+		return RestoreLives(type);
 	}
 
 	/// <summary>
@@ -112,9 +111,9 @@ public class GameDataContainer : Singleton<GameDataContainer>
 
 	/// <summary>
 	/// Gives back one life for each lifeRestoreTime passed since the last; while lives are full,
-	/// the clock stays at now.
+	/// the clock stays at now. Returns the lives there are now.
 	/// </summary>
-	private void RestoreLives(GameType type) {
+	private int RestoreLives(GameType type) {
 		int lives = type == GameType.Classic ? SGI.livesCountRegular : SGI.livesCountEndless;
 		double now = Utility.GetUnixTimestamp();
 		double last = GetLastLifeTime(type);
@@ -124,6 +123,7 @@ public class GameDataContainer : Singleton<GameDataContainer>
 			last += restored * lifeRestoreTime;
 		}
 		SetLives(type, lives, lives >= maxLives ? now : last);
+		return lives;
 	}
 
 	private double GetLastLifeTime(GameType type) {
